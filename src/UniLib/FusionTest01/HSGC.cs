@@ -70,8 +70,8 @@ namespace UniLib.Modules
 
             connector.Init(null, new ConnectionAddress()
             {
-                Hostname = "192.168.1.181",
-                Port = 502
+                Hostname = System.Environment.GetEnvironmentVariable("HSGC1_HOST") ?? "192.168.1.181",
+                Port = int.Parse(System.Environment.GetEnvironmentVariable("HSGC1_PORT") ?? "502")
 
             });
 
@@ -81,8 +81,8 @@ namespace UniLib.Modules
 
             connector1.Init(null, new ConnectionAddress()
             {
-                Hostname = "192.168.1.182",
-                Port = 502
+                Hostname = System.Environment.GetEnvironmentVariable("HSGC2_HOST") ?? "192.168.1.182",
+                Port = int.Parse(System.Environment.GetEnvironmentVariable("HSGC2_PORT") ?? "502")
             });
 
 

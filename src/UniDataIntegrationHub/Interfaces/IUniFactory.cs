@@ -1,0 +1,7 @@
+namespace UniDataIntegrationHub.Interfaces
+{
+    public interface IUniFactory<T>
+    {
+        T GetsObject(string name);
+    }
+}

@@ -1,0 +1,7 @@
+namespace UniDataIntegrationHub.Shared.DataIO
+{
+    public enum DataOperationType
+    {
+        HoldingRegister
+    }
+}

@@ -1,0 +1,9 @@
+namespace UniDataIntegrationHub.Shared.DataIO
+{
+    public enum DataPositionType
+    {
+        InjectPortPosition,
+        Bottle,
+        HeatedFurnace
+    }
+}
