@@ -32,7 +32,7 @@ namespace UniDataIntegrationHub.DataAggregator
         /// <summary>Refuses a value not of its Type or outside MinValue..MaxValue; else writes it through the bound point and keeps it.</summary>
         public async Task SetAsync(object value)
         {
-            if (value == null || value.GetType() != ValueType)
+            if (value == null || value.GetType() != ParameterType)
             {
                 throw new ArgumentException($"{Entry.Name} takes a {Entry.Type}");
             }
@@ -48,11 +48,11 @@ namespace UniDataIntegrationHub.DataAggregator
             Value = value;
         }
 
-        private Type ValueType => Entry.Type == "bool" ? typeof(bool) : Entry.Type == "ushort" ? typeof(ushort) : throw new NotSupportedException(Entry.Type);
+        private Type ParameterType => Entry.Type == "bool" ? typeof(bool) : Entry.Type == "ushort" ? typeof(ushort) : throw new NotSupportedException(Entry.Type);
 
         private object ToType(object value)
         {
-            return Convert.ChangeType(value, ValueType);
+            return Convert.ChangeType(value, ParameterType);
         }
     }
 }
