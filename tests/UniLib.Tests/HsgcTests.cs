@@ -14,7 +14,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace FusionTest01.Tests
+namespace UniLib.Tests
 {
     /// <summary>The module as the program creates it, against the controller stand-in on free loopback ports.</summary>
     public class HsgcTests
