@@ -25,7 +25,7 @@ namespace UniLib.Tests
 
         static HsgcTests()
         {
-            // Each module's monitor (HSGC.test1) holds a pool thread for good, and these tests start several modules in one process.
+            // Each module's monitor (HSGC.MonitorConnections) holds a pool thread for good, and these tests start several modules in one process.
             ThreadPool.SetMinThreads(32, 32);
         }
 

@@ -32,7 +32,7 @@ namespace UniLib.Modules
             Init();
         }
 
-        private void test1()
+        private void MonitorConnections()
         {
             while (true)
             {
@@ -66,9 +66,9 @@ namespace UniLib.Modules
             #region("配置连接器并连接")
             var ConnectionFactory = FactoryProducer.GetFactory<IConnection>("ConnectionFactory");
 
-            var connector = ConnectionFactory.GetsObject("TCPConnector");
+            var connector1 = ConnectionFactory.GetsObject("TCPConnector");
 
-            connector.Init(null, new ConnectionAddress()
+            connector1.Init(null, new ConnectionAddress()
             {
                 Hostname = System.Environment.GetEnvironmentVariable("HSGC1_HOST") ?? "192.168.1.181",
                 Port = int.Parse(System.Environment.GetEnvironmentVariable("HSGC1_PORT") ?? "502")
@@ -77,49 +77,49 @@ namespace UniLib.Modules
 
 
 
-            var connector1 = ConnectionFactory.GetsObject("TCPConnector");
+            var connector2 = ConnectionFactory.GetsObject("TCPConnector");
 
-            connector1.Init(null, new ConnectionAddress()
+            connector2.Init(null, new ConnectionAddress()
             {
                 Hostname = System.Environment.GetEnvironmentVariable("HSGC2_HOST") ?? "192.168.1.182",
                 Port = int.Parse(System.Environment.GetEnvironmentVariable("HSGC2_PORT") ?? "502")
             });
 
 
-            connector.Connect();
             connector1.Connect();
+            connector2.Connect();
 
-            Connections.Add(connector);
             Connections.Add(connector1);
+            Connections.Add(connector2);
 
             #endregion
 
-            Task.Run(test1);
+            Task.Run(MonitorConnections);
 
 
 
 
-            IUniFactory<IProtocol> protocolMeter = FactoryProducer.GetFactory<IProtocol>("ProtocolFactory");
+            IUniFactory<IProtocol> protocolFactory = FactoryProducer.GetFactory<IProtocol>("ProtocolFactory");
 
-            IProtocol protocolMeter1 = protocolMeter.GetsObject("ModbusProtocol");
+            IProtocol protocol1 = protocolFactory.GetsObject("ModbusProtocol");
 
 
             ModbusProtocolUsrCfg modbusProtocolUsrCfg = new ModbusProtocolUsrCfg();
             modbusProtocolUsrCfg.ProtocolType = "CreateMaster";
-            protocolMeter1.Init(new { MaxSendQueue = 250,
+            protocol1.Init(new { MaxSendQueue = 250,
                                   MaxReceiveQueue = 250,
                                   DevAddress = 10u }, modbusProtocolUsrCfg);
 
-            protocolMeter1.Create((connector.Connector));
+            protocol1.Create((connector1.Connector));
 
-            IProtocol protocolMeter2 = protocolMeter.GetsObject("ModbusProtocol");
-            protocolMeter2.Init(new { MaxSendQueue = 250,
+            IProtocol protocol2 = protocolFactory.GetsObject("ModbusProtocol");
+            protocol2.Init(new { MaxSendQueue = 250,
                                   MaxReceiveQueue = 250,
                                   DevAddress = 10u }, modbusProtocolUsrCfg);
-            protocolMeter2.Create((connector1.Connector));
+            protocol2.Create((connector2.Connector));
 
-            Protocols.Add(protocolMeter1);
-            Protocols.Add(protocolMeter2);
+            Protocols.Add(protocol1);
+            Protocols.Add(protocol2);
 
 
 
@@ -129,12 +129,12 @@ namespace UniLib.Modules
 
             dataIO1.Init(null, "HSGC1");
 
-            dataIO1.LoadingPipeline(protocolMeter1.Pipeline);
+            dataIO1.LoadingPipeline(protocol1.Pipeline);
 
             IDataIO dataIO2 = dataIOFactory.GetsObject("ModbusDataIO");
 
             dataIO2.Init(null, "HSGC2");
-            dataIO2.LoadingPipeline(protocolMeter2.Pipeline);
+            dataIO2.LoadingPipeline(protocol2.Pipeline);
 
             dataIOs.Add(dataIO1);
             dataIOs.Add(dataIO2);
