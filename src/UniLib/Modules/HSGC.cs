@@ -110,13 +110,13 @@ namespace UniLib.Modules
                                   MaxReceiveQueue = 250,
                                   DevAddress = 10u }, modbusProtocolUsrCfg);
 
-            protocol1.Create((connector1.Connector));
+            protocol1.Create(connector1.Connector);
 
             IProtocol protocol2 = protocolFactory.GetsObject("ModbusProtocol");
             protocol2.Init(new { MaxSendQueue = 250,
                                   MaxReceiveQueue = 250,
                                   DevAddress = 10u }, modbusProtocolUsrCfg);
-            protocol2.Create((connector2.Connector));
+            protocol2.Create(connector2.Connector);
 
             Protocols.Add(protocol1);
             Protocols.Add(protocol2);
@@ -292,10 +292,9 @@ namespace UniLib.Modules
 
             for (int i = 0; i < 15; i++)
             {
-                int i2 = i + 1;
                 dataEntries.Add(new DataEntry
                 {
-                    Name = $"炉位{i2}平衡时间显示",
+                    Name = $"炉位{i + 1}平衡时间显示",
                     DataIOName = "HSGC1",
                     DataOperationType = UniDataIntegrationHub.Shared.DataIO.DataOperationType.HoldingRegister,
                     Interval = 10,
@@ -309,10 +308,9 @@ namespace UniLib.Modules
             }
             for (int i = 0; i < 15; i++)
             {
-                int i2 = i + 1;
                 dataEntries.Add(new DataEntry
                 {
-                    Name = $"炉位{i2}内瓶号",
+                    Name = $"炉位{i + 1}内瓶号",
                     DataIOName = "HSGC1",
                     DataOperationType = UniDataIntegrationHub.Shared.DataIO.DataOperationType.HoldingRegister,
                     Interval = 10,
@@ -336,7 +334,7 @@ namespace UniLib.Modules
                 Read = new MethodParameters
                 {
                     MethodName = "ReadHoldingRegisters",
-                    Parameters = new object[] { (byte)1, (ushort)(1440), (ushort)1 }
+                    Parameters = new object[] { (byte)1, (ushort)1440, (ushort)1 }
                 },
                 Write = new MethodParameters
                 {
@@ -353,7 +351,7 @@ namespace UniLib.Modules
                 Read = new MethodParameters
                 {
                     MethodName = "ReadHoldingRegisters",
-                    Parameters = new object[] { (byte)1, (ushort)(1441), (ushort)1 }
+                    Parameters = new object[] { (byte)1, (ushort)1441, (ushort)1 }
                 },
                 Write = new MethodParameters
                 {
@@ -823,7 +821,7 @@ namespace UniLib.Modules
                          Name="启动运行",
                          DataPointName="启动运行",
                          Type = "bool",
-                         Defvalue = (bool)true,
+                         Defvalue = true,
                          IsExplicitParameter=false
 
                     },
@@ -843,7 +841,7 @@ namespace UniLib.Modules
                          Name="进样时间显示",
                          DataPointName="进样时间显示",
                          Type = "bool",
-                         Defvalue = (bool)true,
+                         Defvalue = true,
                          IsExplicitParameter=false
                     },
                 },
